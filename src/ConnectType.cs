@@ -1,0 +1,5 @@
+public enum ConnectType {
+	PC,
+	FrontFacing,
+	BackFacing
+}
