@@ -57,12 +57,16 @@ public static class Program {
 			Engine.Click (target, text);
 	}
 
+	public static GameObject Find (string name) {
+		return Engine.Objects.Find (o => o.name == name);
+	}
+
 	public static void Main (string[] args) {
 		BuildScene (args);
 		string line, saved = "";
 		for (int frame = 1; (line = Console.ReadLine ()) != null; frame++) {
 			string[] words = line.Split (' ', 2);
-			GameObject target = Engine.Objects.Find (o => o.name == words[0]);
+			GameObject target = Find (words[0]);
 			if (words.Length == 2 && target != null)
 				Play (target, words[1]);
 			else if (line != "")
@@ -74,7 +78,7 @@ public static class Program {
 			foreach (GameObject o in Engine.Objects.Where (o => o.GetComponent<Renderer> () != null))
 				Console.WriteLine (o.name + " z=" + o.transform.position.z + ": " + (o.GetComponent<Renderer> ().material.mainTexture?.ToString () ?? "no picture"));
 			if (frame == 1)
-				Console.WriteLine ("About: " + Engine.Objects[0].GetComponent<About> ().alltogether);
+				Console.WriteLine ("About: " + Find ("Menu").GetComponent<About> ().alltogether);
 			if (PlayerPrefs.GetString ("Type") != saved) {
 				saved = PlayerPrefs.GetString ("Type");
 				Console.WriteLine ("Saved Type: " + saved + ", scene asked for: " + Application.levelRequested);
