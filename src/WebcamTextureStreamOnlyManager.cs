@@ -5,13 +5,13 @@ public class WebcamTextureStreamOnlyManager : MonoBehaviour {
 
 	List<WebCamTexture> _devices;
 	List<GameObject> _gameObjects;
-	private Texture2D w_FrameHolder;
+	private Dictionary<WebCamTexture, Texture2D> w_FrameHolders;
 	// Use this for initialization
 	void Start () {
 		_devices = new List<WebCamTexture> ();
 		_gameObjects = new List<GameObject> ();
 
-		w_FrameHolder = new Texture2D(32, 32);
+		w_FrameHolders = new Dictionary<WebCamTexture, Texture2D> ();
 
 
 		// Scans the scene once at Start, so objects added later get no feed.
@@ -88,7 +88,7 @@ public class WebcamTextureStreamOnlyManager : MonoBehaviour {
 			_gameObjects.Remove(a);
 		}
 		foreach (WebCamTexture wct in _devices) {
-			
+			w_FrameHolders[wct] = new Texture2D(32, 32);
 			wct.Play();
 		}
 	
@@ -98,11 +98,11 @@ public class WebcamTextureStreamOnlyManager : MonoBehaviour {
 	void Update () {
 	
 		foreach (WebCamTexture wct in _devices) {
+			Texture2D w_FrameHolder = w_FrameHolders[wct];
 			foreach(GameObject co in _gameObjects){
 				if(co.GetComponent<WebcamTextureStreamOnly>().selectedWebcamName == wct.deviceName){
 
-					// A single holder is shared by all objects. Each match resizes it and sets it
-					// as mainTexture, so the renderers can end up with the last camera's frame.
+					// Each device has a holder of its own, shared by the objects that use it.
 					w_FrameHolder.Resize(wct.width, wct.height);
 					w_FrameHolder.Apply();
 
