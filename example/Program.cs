@@ -12,7 +12,7 @@ public static class Program {
 	/// </summary>
 	public static void BuildScene (string[] cameras) {
 		Engine.Reset ();
-		WebCamTexture.devices = cameras.Select (c => new WebCamDevice { name = c.Replace (":front", ""), isFrontFacing = c.EndsWith (":front") }).ToArray ();
+		WebCamTexture.devices = cameras.Select (c => new WebCamDevice { name = c.EndsWith (":front") ? c[..^6] : c, isFrontFacing = c.EndsWith (":front") }).ToArray ();
 
 		GameObject menu = new GameObject ("Menu");
 		menu.AddComponent<MainMenu> ();
