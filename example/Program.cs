@@ -75,8 +75,8 @@ public static class Program {
 			Engine.Frame ();
 			Console.WriteLine ("-- frame " + frame + ", time " + Time.time);
 			Engine.Drawn.ForEach (Console.WriteLine);
-			foreach (GameObject o in Engine.Objects.Where (o => o.GetComponent<Renderer> () != null))
-				Console.WriteLine (o.name + " z=" + o.transform.position.z + ": " + (o.GetComponent<Renderer> ().material.mainTexture?.ToString () ?? "no picture"));
+			foreach (Renderer r in Engine.Objects.Select (o => o.GetComponent<Renderer> ()).Where (r => r != null))
+				Console.WriteLine (r.gameObject.name + " z=" + r.transform.position.z + ": " + (r.material.mainTexture?.ToString () ?? "no picture"));
 			if (frame == 1)
 				Console.WriteLine ("About: " + Find ("Menu").GetComponent<About> ().alltogether);
 			if (PlayerPrefs.GetString ("Type") != saved) {
