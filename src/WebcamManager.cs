@@ -46,8 +46,8 @@ public class WebcamManager : MonoBehaviour {
 
 		webcam_rect = new Rect (20,20,300,340);
 		incomingWebcam_rect = new Rect (Screen.width / 2 - 150, Screen.height / 2 - 150, 300, 300);
-		// Placeholder sizes; the frame holders are resized to the camera size once a camera
-		// starts, and LoadImage resizes stream to fit each snapshot.
+		// Placeholder sizes; the frame holders are resized to the camera size on each copy, and
+		// LoadImage resizes stream to fit each snapshot.
 		stream = new Texture2D (32, 32);
 		w_FrameHolder = new Texture2D(32, 32);
 		stream_FramHolder = new Texture2D (32, 32);
@@ -60,8 +60,8 @@ public class WebcamManager : MonoBehaviour {
 				webcam_online = true;
 				webcamTexture = new WebCamTexture (selectedWebcamName, requestedWidth, requestedHeight, webcamFPS);
 				webcamTexture.Play ();
-				// The sizes are read right after Play, so the holders take whatever width and
-				// height the texture reports at that moment.
+				// The sizes read right after Play are a placeholder until the first frame arrives;
+				// Update resizes the holders again before each copy.
 				w_FrameHolder.Resize (webcamTexture.width, webcamTexture.height);
 				w_FrameHolder.Apply ();
 
@@ -113,8 +113,9 @@ public class WebcamManager : MonoBehaviour {
 		// GetComponent is called on it.
 		if (webcam_online & targetObject != null) {
 			
-			// Copying into a Texture2D needs the holder to match the camera size, which StartCam
-			// or the device buttons set.
+			// Copying into a Texture2D needs the holder to match the camera size, which changes
+			// once the first frame arrives.
+			w_FrameHolder.Resize (webcamTexture.width, webcamTexture.height);
 			w_FrameHolder.SetPixels (webcamTexture.GetPixels ());
 			w_FrameHolder.Apply ();
 
@@ -126,6 +127,7 @@ public class WebcamManager : MonoBehaviour {
 			// gives intervals of 2 s down to 0.5 s.
 			s_updateRate = Time.time + 1.0 / streamUpdateNum;
 			if (webcam_stream_on) {
+				stream_FramHolder.Resize (webcamTexture.width, webcamTexture.height);
 				stream_FramHolder.SetPixels (webcamTexture.GetPixels ());
 				stream_FramHolder.Apply ();
 
