@@ -1,8 +1,8 @@
 // A plain stand-in for the Unity engine, not Unity itself: only the members that the scripts in src/
 // call, and a host side (Engine) that builds a scene, plays its frames and reads what they drew.
-// Webcams are listed by the host and play frames in a colour of each device's own; IMGUI is drawn
-// as text lines; legacy networking joins the peers of one process; PlayerPrefs are kept in memory;
-// scene loads are only recorded.
+// Webcams are listed by the host and play frames in a colour of each device's own, from the frame
+// after Play; IMGUI is drawn as text lines; legacy networking joins the peers of one process;
+// PlayerPrefs are kept in memory; scene loads are only recorded.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,6 +24,7 @@ namespace UnityEngine {
 		public const float Step = 0.25f;
 		public static readonly List<GameObject> Objects = new List<GameObject> ();
 		public static readonly List<string> Drawn = new List<string> ();
+		internal static readonly HashSet<WebCamTexture> Cameras = new HashSet<WebCamTexture> ();
 		internal const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 		internal static GameObject drawing;
 		static GameObject clickTarget;
@@ -32,6 +33,7 @@ namespace UnityEngine {
 		public static void Reset () {
 			Objects.Clear ();
 			Drawn.Clear ();
+			Cameras.Clear ();
 			PlayerPrefs.values.Clear ();
 			Application.levelRequested = null;
 			Time.time = 0;
@@ -56,6 +58,8 @@ namespace UnityEngine {
 		public static void Frame () {
 			Time.time += Step;
 			Drawn.Clear ();
+			foreach (WebCamTexture camera in Cameras)
+				camera.NextFrame ();
 			MonoBehaviour[] behaviours = Objects.SelectMany (o => o.GetComponents<MonoBehaviour> ()).ToArray ();
 			foreach (MonoBehaviour b in behaviours.Where (b => b.enabled && !b.awoken)) {
 				b.awoken = true;
@@ -300,17 +304,29 @@ namespace UnityEngine {
 			this.deviceName = deviceName;
 			this.requestedWidth = requestedWidth;
 			this.requestedHeight = requestedHeight;
+			width = height = 16;
+			pixels = new Color[16 * 16];
 		}
 
 		/// <summary>
-		/// A listed device plays frames of the requested size in a colour of its own: the first
-		/// red, the second green, the third yellow, the fourth blue and so on.
+		/// A listed device plays; its frames arrive from the next frame on.
 		/// </summary>
 		public void Play () {
-			int i = Array.FindIndex (devices, d => d.name == deviceName) + 1;
-			if (i == 0)
+			if (!devices.Any (d => d.name == deviceName))
 				return;
 			isPlaying = true;
+			Engine.Cameras.Add (this);
+		}
+
+		/// <summary>
+		/// A frame of the requested size in the device's own colour: the first red, the second
+		/// green, the third yellow, the fourth blue and so on. Until the first, the texture reports
+		/// a 16x16 placeholder.
+		/// </summary>
+		internal void NextFrame () {
+			int i = Array.FindIndex (devices, d => d.name == deviceName) + 1;
+			if (!isPlaying || i == 0)
+				return;
 			width = requestedWidth;
 			height = requestedHeight;
 			pixels = Enumerable.Repeat (new Color (i % 2, i / 2 % 2, i / 4 % 2), width * height).ToArray ();

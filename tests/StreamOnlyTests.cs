@@ -23,6 +23,7 @@ public class StreamOnlyTests {
 		new GameObject ("Feeds").AddComponent<WebcamTextureStreamOnlyManager> ();
 
 		Engine.Frame ();
+		Engine.Frame ();
 
 		Assert.Equal ("20x20 RGBA(0.000, 1.000, 0.000, 1.000)", desk.material.mainTexture.ToString ());
 		Assert.Equal ("30x30 RGBA(1.000, 0.000, 0.000, 1.000)", back.material.mainTexture.ToString ());

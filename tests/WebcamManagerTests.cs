@@ -35,6 +35,8 @@ public class WebcamManagerTests {
 		peer.requestedWidth = 64;
 		peer.requestedHeight = 48;
 
+		// The camera's first frame comes the frame after Start plays it.
+		Engine.Frame ();
 		Engine.Frame ();
 
 		Assert.Equal ("64x48 " + colour, Picture ("Target1"));
