@@ -185,6 +185,10 @@ public class WebcamManager : MonoBehaviour {
 				if (GUILayout.Button ("Disconnect")) {
 					webcamTexture.Stop ();
 					webcam_online = false;
+					if (webcam_stream_on) {
+						webcam_stream_on = false;
+						GetComponent<NetworkView> ().RPC ("switchStream", RPCMode.Others, webcam_stream_on);
+					}
 				}
 				GUILayout.EndHorizontal ();
 
@@ -211,6 +215,10 @@ public class WebcamManager : MonoBehaviour {
 				// When the devices disappear while paused, this drops back to the device list.
 				if(WebCamTexture.devices.Length <= 0){ 
 					webcam_online = false;
+					if (webcam_stream_on) {
+						webcam_stream_on = false;
+						GetComponent<NetworkView> ().RPC ("switchStream", RPCMode.Others, webcam_stream_on);
+					}
 				}
 				if (GUILayout.Button ("Play")) {
 					webcamTexture.Play ();
@@ -252,6 +260,10 @@ public class WebcamManager : MonoBehaviour {
 	public void DisconnectCam(){
 		webcamTexture.Stop();
 		webcam_online = false;
+		if (webcam_stream_on) {
+			webcam_stream_on = false;
+			GetComponent<NetworkView> ().RPC ("switchStream", RPCMode.Others, webcam_stream_on);
+		}
 	}
 
 	/// <summary>

@@ -108,5 +108,12 @@ public class WebcamManagerTests {
 		Click ("Peer2", "Stop Stream");
 		Assert.Equal ("", Window ("Peer2: Incoming Stream"));
 		Assert.Contains ("[Stream Webcam]", Window ("Peer1: My Webcam"));
+
+		// Disconnecting the camera stops its stream too.
+		Click ("Peer1", "Stream Webcam");
+		Click ("Peer1", "Disconnect");
+		Assert.Equal ("", Window ("Peer2: Incoming Stream"));
+		Click ("Peer1", "Front");
+		Assert.Contains ("[Stream Webcam]", Window ("Peer1: My Webcam"));
 	}
 }
