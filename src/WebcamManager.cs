@@ -214,6 +214,7 @@ public class WebcamManager : MonoBehaviour {
 			} else {
 				// When the devices disappear while paused, this drops back to the device list.
 				if(WebCamTexture.devices.Length <= 0){ 
+					webcamTexture.Stop ();
 					webcam_online = false;
 					if (webcam_stream_on) {
 						webcam_stream_on = false;
@@ -237,8 +238,8 @@ public class WebcamManager : MonoBehaviour {
 				foreach (var d in devices) {
 					if (GUILayout.Button (d.name)) {
 						webcam_online = true;
-						// A new WebCamTexture is made on each click, and the one made before is
-						// not stopped here.
+						// A new WebCamTexture is made on each click; the one made before was
+						// stopped when it went offline.
 						webcamTexture = new WebCamTexture (d.name, requestedWidth, requestedHeight, webcamFPS);
 						webcamTexture.Play ();
 						w_FrameHolder.Resize (webcamTexture.width, webcamTexture.height);
