@@ -185,10 +185,7 @@ public class WebcamManager : MonoBehaviour {
 				if (GUILayout.Button ("Disconnect")) {
 					webcamTexture.Stop ();
 					webcam_online = false;
-					if (webcam_stream_on) {
-						webcam_stream_on = false;
-						GetComponent<NetworkView> ().RPC ("switchStream", RPCMode.Others, webcam_stream_on);
-					}
+					StopStream ();
 				}
 				GUILayout.EndHorizontal ();
 
@@ -216,10 +213,7 @@ public class WebcamManager : MonoBehaviour {
 				if(WebCamTexture.devices.Length <= 0){ 
 					webcamTexture.Stop ();
 					webcam_online = false;
-					if (webcam_stream_on) {
-						webcam_stream_on = false;
-						GetComponent<NetworkView> ().RPC ("switchStream", RPCMode.Others, webcam_stream_on);
-					}
+					StopStream ();
 				}
 				if (GUILayout.Button ("Play")) {
 					webcamTexture.Play ();
@@ -261,6 +255,13 @@ public class WebcamManager : MonoBehaviour {
 	public void DisconnectCam(){
 		webcamTexture.Stop();
 		webcam_online = false;
+		StopStream ();
+	}
+
+	/// <summary>
+	/// Turns a running stream off and tells the other peers, as the Stop Stream button does.
+	/// </summary>
+	void StopStream(){
 		if (webcam_stream_on) {
 			webcam_stream_on = false;
 			GetComponent<NetworkView> ().RPC ("switchStream", RPCMode.Others, webcam_stream_on);
