@@ -31,7 +31,7 @@ public class WebcamManager : MonoBehaviour {
 	/// <summary>
 	/// Next time a snapshot may be sent; Update moves it forward by 1 / streamUpdateNum seconds.
 	/// </summary>
-	private double s_updateRate = 1.5;
+	private double nextStreamTime = 1.5;
 
 	public ConnectType _ct;
 
@@ -122,19 +122,19 @@ public class WebcamManager : MonoBehaviour {
 			targetObject.GetComponent<Renderer> ().material.mainTexture = w_FrameHolder;
 		}
 
-		if (Time.time > s_updateRate) {
+		if (Time.time > nextStreamTime) {
 			// With streamUpdateNum = 1.5, snapshots go out every 0.67 s. The slider range 0.5 to 2
 			// gives intervals of 2 s down to 0.5 s.
-			s_updateRate = Time.time + 1.0 / streamUpdateNum;
+			nextStreamTime = Time.time + 1.0 / streamUpdateNum;
 			if (webcam_stream_on) {
 				stream_FramHolder.Resize (webcamTexture.width, webcamTexture.height);
 				stream_FramHolder.SetPixels (webcamTexture.GetPixels ());
 				stream_FramHolder.Apply ();
 
-				byte[] bytes2 = stream_FramHolder.EncodeToPNG ();
+				byte[] bytes = stream_FramHolder.EncodeToPNG ();
 				// Each send is a whole PNG of the frame, so bigger requested sizes make every RPC
 				// larger.
-				GetComponent<NetworkView> ().RPC ("getStream", RPCMode.Others, bytes2);
+				GetComponent<NetworkView> ().RPC ("getStream", RPCMode.Others, bytes);
 				Debug.Log ("sending stream");
 
 			}
@@ -153,7 +153,7 @@ public class WebcamManager : MonoBehaviour {
 		}
 	}
 
-	void DoMyWindow_stream(int windowID8)
+	void DoMyWindow_stream(int windowID)
 	{	
 		GUILayout.BeginVertical ();
 		GUILayout.Label ("Streaming Webcam");
@@ -288,10 +288,10 @@ public class WebcamManager : MonoBehaviour {
 	}
 
 	[RPC]
-	void getStream(byte[] bytes2){
+	void getStream(byte[] bytes){
 				
 		// LoadImage resizes stream to the PNG size, so senders may use any resolution.
-		stream.LoadImage (bytes2);
+		stream.LoadImage (bytes);
 		stream_receiver = stream;
 	}
 
