@@ -38,9 +38,8 @@ public class WebcamTextureStreamOnlyManager : MonoBehaviour {
 					
 					break;
 				}
-				WebCamTexture _wct = new WebCamTexture(_wtso.selectedWebcamName, _wtso.requestedWidth, _wtso.requestedHeight, _wtso.webcamFPS);
-					_devices.Add(_wct);
-					break;
+				_devices.Add(new WebCamTexture(_wtso.selectedWebcamName, _wtso.requestedWidth, _wtso.requestedHeight, _wtso.webcamFPS));
+				break;
 			case ConnectType.FrontFacing: 
 				bool front = false;
 				for (int i=0; i<WebCamTexture.devices.Length; i++) {
@@ -52,9 +51,8 @@ public class WebcamTextureStreamOnlyManager : MonoBehaviour {
 						if(IsWebcamSame(WebCamTexture.devices[i].name)){
 							break;
 						}
-							WebCamTexture _wct2 = new WebCamTexture(_wtso.selectedWebcamName, _wtso.requestedWidth, _wtso.requestedHeight, _wtso.webcamFPS);
-							_devices.Add(_wct2);
-							break;
+						_devices.Add(new WebCamTexture(_wtso.selectedWebcamName, _wtso.requestedWidth, _wtso.requestedHeight, _wtso.webcamFPS));
+						break;
 					}
 				}
 				if(!front){
@@ -63,8 +61,7 @@ public class WebcamTextureStreamOnlyManager : MonoBehaviour {
 				}
 				break;
 			case ConnectType.BackFacing: 
-				bool back;
-				back = false;
+				bool back = false;
 				for (int i=0; i<WebCamTexture.devices.Length; i++) {
 					if (!WebCamTexture.devices [i].isFrontFacing) {
 						back = true;
@@ -72,9 +69,8 @@ public class WebcamTextureStreamOnlyManager : MonoBehaviour {
 						if(IsWebcamSame(WebCamTexture.devices[i].name)){
 							break;
 						}
-							WebCamTexture _wct3 = new WebCamTexture(_wtso.selectedWebcamName, _wtso.requestedWidth, _wtso.requestedHeight, _wtso.webcamFPS);
-							_devices.Add(_wct3);
-							break;
+						_devices.Add(new WebCamTexture(_wtso.selectedWebcamName, _wtso.requestedWidth, _wtso.requestedHeight, _wtso.webcamFPS));
+						break;
 					}
 				}
 				if(!back){
