@@ -126,11 +126,7 @@ public class WebcamTextureStreamOnlyManager : MonoBehaviour {
 				break;
 			}
 		}
-		if (found) {
-			return found;
-		} else {
-			return false;
-		}
+		return found;
 	
 	}
 	bool IsConnectable(string selectedWebcamName){
