@@ -191,10 +191,7 @@ public class WebcamManager : MonoBehaviour {
 
 				if (webcam_stream_on) {
 					if (GUILayout.Button ("Stop Stream")) {
-						webcam_stream_on = false;
-						// Remote peers show or hide their Incoming Stream window according to this
-						// flag.
-						GetComponent<NetworkView> ().RPC ("switchStream", RPCMode.Others, webcam_stream_on);
+						StopStream ();
 					}
 				} else {
 					if (GUILayout.Button ("Stream Webcam")) {
@@ -259,11 +256,13 @@ public class WebcamManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Turns a running stream off and tells the other peers, as the Stop Stream button does.
+	/// Turns a running stream off and tells the other peers; the Stop Stream button and each way
+	/// the camera goes offline call it.
 	/// </summary>
 	void StopStream(){
 		if (webcam_stream_on) {
 			webcam_stream_on = false;
+			// Remote peers show or hide their Incoming Stream window according to this flag.
 			GetComponent<NetworkView> ().RPC ("switchStream", RPCMode.Others, webcam_stream_on);
 		}
 	}
